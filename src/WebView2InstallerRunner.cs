@@ -63,8 +63,12 @@ namespace NationalInstruments.WebView2Installer
             {
                 var logger = new Logger(writer);
                 var tool = new WebView2InstallerRunner(new ProcessAdapter(), logger);
-                // With no arguments this throws outside the try in RunInstaller, so the process
-                // ends with an unhandled exception instead of -1.
+                if (args.Length == 0)
+                {
+                    logger.Log("No installer name was given.");
+                    return FailureExitCode;
+                }
+
                 string fullyQualifiedInstallerPath = tool.GetInstallerPath(args[0]);
                 return tool.RunInstaller(fullyQualifiedInstallerPath);
             }

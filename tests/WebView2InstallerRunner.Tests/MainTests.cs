@@ -12,14 +12,14 @@ namespace NationalInstruments.WebView2Installer.Tests
     /// </summary>
     public class MainTests
     {
-        private static int RunMain(string installerName, out string log)
+        private static int RunMain(string[] args, out string log)
         {
             string tempFolder = Directory.CreateTempSubdirectory().FullName;
             string previous = Environment.GetEnvironmentVariable("TMPDIR");
             Environment.SetEnvironmentVariable("TMPDIR", tempFolder);
             try
             {
-                int exitCode = WebView2InstallerRunner.Main(new[] { installerName });
+                int exitCode = WebView2InstallerRunner.Main(args);
                 log = File.ReadAllText(Assert.Single(Directory.GetFiles(tempFolder, "setup-webview2installer_*.log")));
                 return exitCode;
             }
@@ -41,7 +41,7 @@ namespace NationalInstruments.WebView2Installer.Tests
             File.SetUnixFileMode(script, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
             try
             {
-                Assert.Equal(3, RunMain(name, out string log));
+                Assert.Equal(3, RunMain(new[] { name }, out string log));
                 Assert.Equal("/silent /install", File.ReadAllText(argumentsFile).Trim());
                 Assert.Contains($"Running {script} /silent /install", log);
                 Assert.Contains("The installer returned with exit code 3.", log);
@@ -56,8 +56,15 @@ namespace NationalInstruments.WebView2Installer.Tests
         [Fact]
         public void Main_WithAMissingInstaller_ReturnsFailureAndLogsTheException()
         {
-            Assert.Equal(-1, RunMain($"missing-{Guid.NewGuid():N}", out string log));
+            Assert.Equal(-1, RunMain(new[] { $"missing-{Guid.NewGuid():N}" }, out string log));
             Assert.Contains("The installer process threw an exception:", log);
+        }
+
+        [Fact]
+        public void Main_WithNoArguments_ReturnsFailureAndLogsIt()
+        {
+            Assert.Equal(-1, RunMain(new string[0], out string log));
+            Assert.Contains("No installer name was given.", log);
         }
     }
 }
