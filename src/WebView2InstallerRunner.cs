@@ -96,9 +96,8 @@ namespace NationalInstruments.WebView2Installer
             try
             {
                 Logger.Log($"Running {installerExecutablePath} {InstallerArguments}");
-                var arguments = InstallerArguments;
                 using (var process =
-                    ProcessAdapter.Start(installerExecutablePath, arguments))
+                    ProcessAdapter.Start(installerExecutablePath, InstallerArguments))
                 {
                     if (process != null)
                     {
